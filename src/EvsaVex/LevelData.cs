@@ -105,7 +105,7 @@ namespace EvsaVex
 
                 container = device.EndOpenContainer(result);
 
-                Stream stream = container.OpenFile("file", FileMode.Create);
+                Stream stream = container.OpenFile(file, FileMode.Create);
                 try
                 {
                     Level = new Datuma(Parent);
