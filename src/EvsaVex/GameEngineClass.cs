@@ -29,11 +29,12 @@ namespace EvsaVex
             public BubbleAniamtionStrut(Texture2D texture, Vector2 pos, int delay)
             {
                 // Square frames side by side, 50 ms each.
-                Sprite = new AnimatedTexture2D(texture, texture.Width / texture.Height, 50);
+                int frames = texture.Width / texture.Height;
+                Sprite = new AnimatedTexture2D(texture, frames, 50);
                 Sprite.Effect = ModifyerEffects.None;
                 Pos = pos;
                 Delay = delay;
-                Length = texture.Width / texture.Height * 50;
+                Length = frames * 50;
             }
         }
         public Game1 Parent;
