@@ -167,14 +167,18 @@ namespace EvsaVex.Tests
             Assert.Equal(new Vector2(2, 0), Move(Enemy(1, 400, 300, 4, 0)));
             player.SlowDownEnemys = false;
 
-            EnimyClass enemy = Enemy(1, 400, 300, 4, 0);
+            // The shrink-end shift reaches every enemy on the board in the same frame, once.
+            engine.EnemyPointer = 2;
+            engine.Enemys[0] = Enemy(1, 400, 300, 4, 0);
+            engine.Enemys[1] = Enemy(1, 400, 400, 4, 0);
+            Vector2 shift = new Vector2(engine.Enemys[0].Sprite.Width / 2f, engine.Enemys[0].Sprite.Height / 2f);
             player.HaveSrankEnemys = true;
-            Vector2 shift = new Vector2(enemy.Sprite.Width / 2f, enemy.Sprite.Height / 2f);
-            Vector2 moved = Move(enemy);
-            Assert.Equal(4 - shift.X + 2.8f, moved.X, 3);
-            Assert.Equal(-shift.Y, moved.Y, 3);
+            Run.Step(engine, 1, 16);
+            Assert.Equal(404 - shift.X + 2.8f, engine.Enemys[0]._Pos.X, 3);
+            Assert.Equal(404 - shift.X + 2.8f, engine.Enemys[1]._Pos.X, 3);
+            Assert.Equal(400 - shift.Y, engine.Enemys[1]._Pos.Y, 3);
             Assert.False(player.HaveSrankEnemys);
-            Assert.Equal(new Vector2(4, 0), Move(enemy));
+            Assert.Equal(new Vector2(4, 0), Move(engine.Enemys[1]));
         }
 
         [Theory]

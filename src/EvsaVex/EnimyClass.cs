@@ -415,9 +415,8 @@ namespace EvsaVex
             }
             if (Parent.PlayerOne.HaveSrankEnemys && !Parent.PlayerOne.ShringEnemys)
             {
-                Parent.PlayerOne.HaveSrankEnemys = false;
-                // Runs once and then clears the flag. The shift moves by half the sprite size,
-                // corrected by 0.7 of the velocity.
+                // Runs once: the engine clears the flag after every enemy has moved. The shift
+                // moves by half the sprite size, corrected by 0.7 of the velocity.
                 _Pos -= new Vector2(Sprite.Width / 2f, Sprite.Height / 2f) - _Vel * 0.7f;
             }
         }

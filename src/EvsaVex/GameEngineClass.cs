@@ -83,6 +83,10 @@ namespace EvsaVex
                     Enemys[i].Update(ref time);
                 }
             }
+            if (!PlayerOne.ShringEnemys)
+            {
+                PlayerOne.HaveSrankEnemys = false;
+            }
             for (int i = BubbleAnimation.Count - 1; i >= 0; i--)
             {
                 BubbleAniamtionStrut bubble = BubbleAnimation[i];
