@@ -220,8 +220,8 @@ namespace EvsaVex
             }
             if (Parent.PlayerOne.SpeedUpEnemys)
             {
-                // The probes use the boosted velocity that the move step will apply, and line 594
-                // restores it afterwards.
+                // The probes use the boosted velocity that the move step will apply, and the
+                // division after them restores it.
                 _Vel = _Vel * 1.5f;
             }
             for (int i = 0; i < Parent._Max_Tile_Hoz; i++)
