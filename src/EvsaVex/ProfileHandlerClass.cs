@@ -51,7 +51,7 @@ namespace EvsaVex
             if (Rubmle_Large_Overidable)
             {
                 // For example, amount 0.8 with RumbleLevel 5 gives 0.4.
-                Rumble_Large_Amount = amount * ((float)RumbleLevel / 10f);
+                Rumble_Large_Amount = amount * (RumbleLevel / 10f);
                 Rumble_Large_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
             }
@@ -65,7 +65,7 @@ namespace EvsaVex
         {
             if (Rubmle_Large_Overidable)
             {
-                Rumble_Large_Amount = amount * ((float)RumbleLevel / 10f);
+                Rumble_Large_Amount = amount * (RumbleLevel / 10f);
                 Rumble_Large_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
             }
@@ -75,7 +75,7 @@ namespace EvsaVex
         {
             if (Rubmle_Small_Overidable)
             {
-                Rumble_Small_Amount = amount * ((float)RumbleLevel / 10f);
+                Rumble_Small_Amount = amount * (RumbleLevel / 10f);
                 Rumble_Small_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
             }
@@ -88,7 +88,7 @@ namespace EvsaVex
         {
             if (Rubmle_Small_Overidable)
             {
-                Rumble_Small_Amount = amount * ((float)RumbleLevel / 10f);
+                Rumble_Small_Amount = amount * (RumbleLevel / 10f);
                 Rumble_Small_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
             }
