@@ -111,7 +111,7 @@ namespace EvsaVex
             }
             int Block_Start_Side, Block_Start_Top, Block_End_Side, Block_End_Top;
 
-            int Top_Coll = 0;
+            int Current_Coll = 0;
             Block_Start_Side = Convert.ToInt32((_Pos.X) / Parent._TileWidth) - 1;
             Block_Start_Top = Convert.ToInt32((_Pos.Y) / Parent._TileHeight) - 1;
 
@@ -185,7 +185,7 @@ namespace EvsaVex
                     }
                 }
             }
-            // Top_Coll counts tiles the enemy already overlaps. The side and top probes below are
+            // Current_Coll counts tiles the enemy already overlaps. The side and top probes below are
             // compared against it, so only new contacts cause a bounce, which keeps the enemy from
             // flipping back and forth inside a block.
             for (int i = 0; i < Parent._Max_Tile_Hoz; i++)
@@ -206,7 +206,7 @@ namespace EvsaVex
 
                         if (Bounds.Intersects(TBounds))
                         {
-                            Top_Coll++;
+                            Current_Coll++;
                         }
                     }
                     else if (Parent._Tiles[i, i2]._Type > 0)
@@ -268,22 +268,22 @@ namespace EvsaVex
             }
             if (_Id == 1)
             {
-                if (SideColl > Top_Coll)
+                if (SideColl > Current_Coll)
                 {
                     _Vel.X *= -1;
                 }
-                if (TopColl > Top_Coll)
+                if (TopColl > Current_Coll)
                 {
                     _Vel.Y *= -1;
                 }
             }
             else if (_Id == 2)
             {
-                if (SideColl > Top_Coll)
+                if (SideColl > Current_Coll)
                 {
                     _Vel.X *= -1;
                 }
-                if (TopColl > Top_Coll)
+                if (TopColl > Current_Coll)
                 {
                     // Id 2 hops. From moving up it drops at 3 with a sideways drift of 2 toward
                     // the player. Otherwise it jumps straight up at 5.
@@ -317,7 +317,7 @@ namespace EvsaVex
             }
             else if (_Id == 4)
             {
-                if (SideColl > Top_Coll)
+                if (SideColl > Current_Coll)
                 {
                     // Id 4 mirrors id 2 on the other axis. It turns on a side hit and drifts 2
                     // vertically toward the player.
@@ -348,18 +348,18 @@ namespace EvsaVex
                         }
                     }
                 }
-                if (TopColl > Top_Coll)
+                if (TopColl > Current_Coll)
                 {
                     _Vel.Y *= -1;
                 }
             }
             else if (_Id == 3)
             {
-                if (SideColl > Top_Coll)
+                if (SideColl > Current_Coll)
                 {
                     _Vel.X *= -1;
                 }
-                if (TopColl > Top_Coll)
+                if (TopColl > Current_Coll)
                 {
                     _Vel.Y *= -1;
                 }
@@ -388,11 +388,11 @@ namespace EvsaVex
                     toset *= 2;
                     _Vel = toset;
                 }
-                if (SideColl > Top_Coll)
+                if (SideColl > Current_Coll)
                 {
                     _Vel.X *= -1;
                 }
-                if (TopColl > Top_Coll)
+                if (TopColl > Current_Coll)
                 {
                     _Vel.Y *= -1;
                 }
